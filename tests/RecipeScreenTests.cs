@@ -117,15 +117,12 @@ namespace Tests
         }
 
         [Fact]
-        public void LoadSetsTheRecipesValuesOrMarksAFailure()
+        public void LoadMarksSuccessOrFailure()
         {
             ScrRecipeTpl02 logic = Program.Open(m_Document);
             logic.BtLoadRecipe_MouseUp(m_Document);
             Assert.Equal("ok", Label("LbLoadRecipe"));
             Assert.Contains("Loading Recipe: R1 ret: True", m_Output.ToString());
-            List("CmBRecipes").SelectedIndex = 1;
-            Answer(DialogResult.Yes, () => logic.BtSaveRecipe_MouseUp(m_Document));
-            Assert.Equal("T1=10\nT2=20\n", Read("Rcps/A/R2.rpf").Replace(Environment.NewLine, "\n"));
 
             List("CmBRecipeModel").SelectedIndex = 1;
             logic.BtLoadRecipe_MouseUp(m_Document);
@@ -133,7 +130,7 @@ namespace Tests
         }
 
         [Fact]
-        public void SaveWritesTheTagsOnlyWhenAnsweredYes()
+        public void SaveWritesTheLoadedValuesOnlyWhenAnsweredYes()
         {
             ScrRecipeTpl02 logic = Program.Open(m_Document);
             List("CmBRecipes").SelectedIndex = 1;
