@@ -7,7 +7,6 @@ using System.Linq;
 using System.Reflection;
 using Graphics;
 using Graphics.Objects.ScriptObjects;
-using Kernel.Logic;
 using SmartView.CustomLogic;
 
 namespace Example
@@ -32,11 +31,10 @@ namespace Example
             document.Objects["BtSaveRecipe"] = new ScriptButton();
 
             ScrRecipeTpl02 logic = new ScrRecipeTpl02();
-            IDocumentLogic screen = logic;
-            screen.Document = document;
+            logic.Document = document;
             ((ScriptComboBox)document.Objects["CmBRecipeModel"]).SelectionChanged += logic.CmBRecipeModel_SelectionChanged;
             logic.Startup(document);
-            screen.OnOpen(document);
+            logic.OnOpen(document);
             return logic;
         }
 
